@@ -89,7 +89,8 @@ public static class Program
         }
         catch (Exception e)
         {
-            output.WriteLine(e is TargetInvocationException ? e.InnerException : e);
+            // An unknown type or member is told by its message, what a call throws in full.
+            output.WriteLine(e is ArgumentException ? e.Message : e is TargetInvocationException ? e.InnerException : e);
         }
     }
 

@@ -135,10 +135,8 @@ namespace UnityEngine
         public bool collides;
         public float reach;
 
-        public int particleCount { get; private set; }
-
-        public void Emit(int count) { particleCount += count; }
-        public void Clear() { particleCount = 0; }
+        public void Emit(int count) { }
+        public void Clear() { }
 
         /// <summary>
         /// Each colliding system with its emission on sends OnParticleCollision, with its own
