@@ -246,6 +246,11 @@ public class CarController : VehicleController {
 
     void FixedUpdate()
     {
+        if (state == State.PAUSED)
+        {
+            return;
+        }
+
         // Distance grows by one tenth of speed times time. GameController scales it by another 0.1
         // for the HUD, so one displayed unit needs 100 units of travel.
         currentDistance += currentSpeed * Time.deltaTime * 0.1f;
@@ -558,9 +563,9 @@ public class CarController : VehicleController {
     private void UpdateEngineSound()
     {
         // gearRatio must be sorted ascending and must not be empty. gearNum becomes the first gear
-        // whose top speed is above currentSpeed.
+        // whose top speed is above currentSpeed, or the last gear.
         int gearNum = 0;
-        for (; gearNum < gearRatio.Length; gearNum++)
+        for (; gearNum < gearRatio.Length - 1; gearNum++)
         {
             if (gearRatio[gearNum] > currentSpeed)
             {
@@ -585,8 +590,7 @@ public class CarController : VehicleController {
         }
 
         // Pitch runs from 1 at the bottom of a gear to 2 at its top. For example, gears {10,20} at
-        // speed 15 give (15-10)/(20-10)+1 = 1.5. At or above the last ratio gearNum equals the
-        // length, so the index is out of range.
+        // speed 15 give (15-10)/(20-10)+1 = 1.5. Above the last ratio the pitch goes on past 2.
         Gear = (currentSpeed - gearMinValue) / (gearMaxValue - gearMinValue) + 1.0f;        
         
         engineAudio.audio.pitch = Gear;

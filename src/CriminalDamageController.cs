@@ -73,10 +73,9 @@ public class CriminalDamageController : MonoBehaviour {
     {
         health -= amount;
 
-        // The strict check means health must go below 0, so reaching exactly 0 does not destroy
-        // the vehicle. The destroy step is not guarded and runs again on every further hit until
-        // the vehicle is removed.
-        if (health < 0)
+        // Reaching 0 destroys the vehicle. The destroy step is not guarded and runs again on every
+        // further hit until the vehicle is removed.
+        if (health <= 0)
         {
             impactEmmiter.transform.position = transform.position;
             impactEmmiter.Emit(10);

@@ -91,6 +91,10 @@ public class ShooterController : MonoBehaviour {
 					TakeDamage(2f);
 				}
 			}
+			else
+			{
+				hitEmitter.enableEmission = false;
+			}
 			// Destroyed only below zero; exactly 0 health still survives.
 			if(health < 0)
 			{

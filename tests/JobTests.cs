@@ -62,7 +62,14 @@ public class JobTests
         Assert.True(play.Car.transform.position.x < 0);
         Assert.Matches("lblSpeed: 3[0-9] km/h", play.Run("show"));
 
-        play.Run("set CarController leftPressed false", "wait 10", "set TrafficGenerator vehiclesCount 1", "wait 0.1");
+        // Above the last gear ratio the car goes on.
+        play.Car.gearRatio = new float[] { 12, 20 };
+        play.Run("set CarController leftPressed false", "wait 10");
+        float z = play.Car.transform.position.z;
+        play.Run("wait 0.5");
+        Assert.True(play.Car.currentSpeed > 20);
+        Assert.True(play.Car.transform.position.z > z + 10);
+        play.Run("set TrafficGenerator vehiclesCount 1", "wait 0.1");
         play.PutAhead(3);
         play.Run("wait 1.1");
         string screen = play.Run("show");
