@@ -33,13 +33,13 @@ public class PoliceController : MonoBehaviour {
 		carController = transform.GetComponent<CarController>();
 		// Expects a scene object named "impactEmitter"; Find throws here if it is missing.
 		impactEmmiter = GameObject.Find("impactEmitter").GetComponent<ParticleSystem>();
-		effectsAudio = (AudioSource) transform.FindChild("effectsAudio").GetComponent<AudioSource>();
-		lightRed = (Light) transform.FindChild("redLight").GetComponent<Light>();
-		lightBlue = (Light) transform.FindChild("blueLight").GetComponent<Light>();
+		effectsAudio = transform.FindChild("effectsAudio").GetComponent<AudioSource>();
+		lightRed = transform.FindChild("redLight").GetComponent<Light>();
+		lightBlue = transform.FindChild("blueLight").GetComponent<Light>();
 		// Lights start hidden so the siren toggle begins in the off state.
 		lightRed.gameObject.SetActive(false);
 		lightBlue.gameObject.SetActive(false);
-		sirenAudio = (AudioSource) transform.FindChild("policeSirenAudio").GetComponent<AudioSource>();
+		sirenAudio = transform.FindChild("policeSirenAudio").GetComponent<AudioSource>();
 	}
 	
 	/// <summary>
@@ -80,7 +80,7 @@ public class PoliceController : MonoBehaviour {
 				impactEmmiter.Emit(10);
 				effectsAudio.audio.PlayOneShot(soundCriminalCrash);
 				// Hands the criminal back to the traffic generator before the score is added.
-				gameController.trafficGenerator.onVehicleRemoved(((Transform) other.transform).GetComponent<TrafficVehicleController>());
+				gameController.trafficGenerator.onVehicleRemoved(other.transform.GetComponent<TrafficVehicleController>());
 				policeGameController.OnCriminalDestroyed();
 			}
 			else if (other.tag == TrafficVehicleController.TAG)

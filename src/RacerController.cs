@@ -34,7 +34,7 @@ public class RacerController : MonoBehaviour {
 		carController = transform.GetComponent<CarController>();
 		impactEmmiter = GameObject.Find("impactEmitter").GetComponent<ParticleSystem>();
 		
-		effectsAudio = (AudioSource) transform.FindChild("effectsAudio").GetComponent<AudioSource>();
+		effectsAudio = transform.FindChild("effectsAudio").GetComponent<AudioSource>();
 	}
 	
 	void Update () 
