@@ -409,22 +409,19 @@ public class CarController : VehicleController {
 
     private void speedUp()
     {
-        float z = Mathf.Clamp(currentSpeed + accelerationZ * Time.deltaTime, minSpeed, maxSpeed);
-        currentSpeed = z;
+        currentSpeed = Mathf.Clamp(currentSpeed + accelerationZ * Time.deltaTime, minSpeed, maxSpeed);
         isBraking = false;
     }
 
     private void slowDown()
     {
-        float z = Mathf.Clamp(currentSpeed + brakeDeccelerationZ * Time.deltaTime, minSpeed, maxSpeed);
-        currentSpeed = z;
+        currentSpeed = Mathf.Clamp(currentSpeed + brakeDeccelerationZ * Time.deltaTime, minSpeed, maxSpeed);
         isBraking = true;
     }
 
     private void fenceSlowDown()
     {
-        float z = Mathf.Clamp(currentSpeed + fenceDeccelerationZ * Time.deltaTime, minSpeed, maxSpeed);
-        currentSpeed = z;        
+        currentSpeed = Mathf.Clamp(currentSpeed + fenceDeccelerationZ * Time.deltaTime, minSpeed, maxSpeed);        
     }
 
     private void speedNormalize()
@@ -436,8 +433,7 @@ public class CarController : VehicleController {
             return;
         }
 
-        float z = Mathf.Clamp(currentSpeed + deceleration * Time.deltaTime, minSpeed, maxSpeed);
-        currentSpeed = z;
+        currentSpeed = Mathf.Clamp(currentSpeed + deceleration * Time.deltaTime, minSpeed, maxSpeed);
         isBraking = false;
     }
 

@@ -215,8 +215,6 @@ public class GameController : MonoBehaviour {
 
     private void PrepareGameResult()
     {
-        int highScore = PrefsHelper.GetHighScore();
-
         if (scoreController.IsHighScore())
         {
             uiController.lblGameOverTitle.text = "Crashed!";            

@@ -18,7 +18,7 @@ public abstract class ItemInfo : MonoBehaviour {
 		}
 		
 		int value = PlayerPrefs.GetInt(ItemPrefsSuffix() + id, 0);
-		isUnlocked = value == 1 ? true : false;
+		isUnlocked = value == 1;
 	}
 	
 	public bool Purchase()

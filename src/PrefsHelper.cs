@@ -27,26 +27,22 @@ public class PrefsHelper  {
 	public static bool IsSoundOn()
 	{
 		// Sound defaults to on; any stored value other than 1 reads as off.
-		int b = PlayerPrefs.GetInt("is_sound_on", 1);
-		return (b == 1) ? true: false;
+		return PlayerPrefs.GetInt("is_sound_on", 1) == 1;
 	}
 	
 	public static void SetSoundOn(bool status)
 	{
-		int b = (status) ? 1: 0;
-		PlayerPrefs.SetInt("is_sound_on", b);
+		PlayerPrefs.SetInt("is_sound_on", status ? 1 : 0);
 	}
 	
 	public static bool IsMusicOn()
 	{
-		int b = PlayerPrefs.GetInt("is_music_on", 1);
-		return (b == 1) ? true: false;
+		return PlayerPrefs.GetInt("is_music_on", 1) == 1;
 	}
 	
 	public static void SetMusicOn(bool status)
 	{
-		int b = (status) ? 1: 0;
-		PlayerPrefs.SetInt("is_music_on", b);
+		PlayerPrefs.SetInt("is_music_on", status ? 1 : 0);
 	}
 	
 	

@@ -83,8 +83,6 @@ public class ShooterController : MonoBehaviour {
 				hitEmitter.transform.position = hit.point;
 				hitEmitter.enableEmission = true;
 				
-				CriminalDamageController cdc = hit.transform.gameObject.GetComponent<CriminalDamageController>();
-				
 				if(hit.transform.tag == TrafficVehicleController.TAG)
 				{
 					// Hitting traffic costs 2 health per frame, so the loss depends on frame rate.

@@ -30,7 +30,6 @@ public class TerrainController : MonoBehaviour {
 	{
 		for(int i = 0; i < terrainParts.Length; i ++)
 		{
-			bool initialActiveParts = true;
 			// Each part starts at the end of the one before; the first keeps its own start.
 			float pointZ = (i < 1) ? terrainParts[i].GetStartPositionZ() : terrainParts[i - 1].GetEndPositionZ();
 			terrainParts[i].transform.position = new Vector3(
@@ -38,7 +37,7 @@ public class TerrainController : MonoBehaviour {
 				terrainParts[i].transform.position.y,
 				pointZ - terrainParts[i].GetStartDelta()
 			);
-			terrainParts[i].gameObject.SetActive(initialActiveParts);
+			terrainParts[i].gameObject.SetActive(true);
 		}
 		
 		// Marks part 1 as the front, so the player drives on part 0.
@@ -72,7 +71,7 @@ public class TerrainController : MonoBehaviour {
 	
 	private int GetDrivingTerrainIndex()
 	{
-		int index = lastActiveTerrainPartIndex - 1;; 
+		int index = lastActiveTerrainPartIndex - 1;
 		// Wraps to the last part when the front part is index 0.
 		index = index < 0 ? terrainParts.Length - 1 : index;
 		return index;
