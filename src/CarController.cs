@@ -569,7 +569,7 @@ public class CarController : VehicleController {
             }
         }
 
-        float Gear = 0f;      
+        float pitch = 0f;      
 
         float gearMinValue = 0f;
         float gearMaxValue = 0f;
@@ -587,9 +587,9 @@ public class CarController : VehicleController {
 
         // Pitch runs from 1 at the bottom of a gear to 2 at its top. For example, gears {10,20} at
         // speed 15 give (15-10)/(20-10)+1 = 1.5. Above the last ratio the pitch goes on past 2.
-        Gear = (currentSpeed - gearMinValue) / (gearMaxValue - gearMinValue) + 1.0f;        
+        pitch = (currentSpeed - gearMinValue) / (gearMaxValue - gearMinValue) + 1.0f;        
         
-        engineAudio.audio.pitch = Gear;
+        engineAudio.audio.pitch = pitch;
     }
 
     public void Reset()

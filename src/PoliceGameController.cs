@@ -32,21 +32,21 @@ public class PoliceGameController : MonoBehaviour {
 		}
 		
 		// SELECTED_VEHICLE_INDEX must lie within playerCars or this throws.
-		Transform copDone = (Transform) Instantiate(playerCars[VehicleSelectController.SELECTED_VEHICLE_INDEX].transform);
-		CarController carDone = copDone.GetComponent<CarController>();
+		Transform playerCar = (Transform) Instantiate(playerCars[VehicleSelectController.SELECTED_VEHICLE_INDEX].transform);
+		CarController car = playerCar.GetComponent<CarController>();
 		
-		copDone.GetComponent<PoliceController>().SetGameController(this);
-		transform.GetComponent<UIPoliceController>().SetPoliceController(copDone.GetComponent<PoliceController>());
+		playerCar.GetComponent<PoliceController>().SetGameController(this);
+		transform.GetComponent<UIPoliceController>().SetPoliceController(playerCar.GetComponent<PoliceController>());
 		
-		carDone.tiltSteeringEnabled = tiltSteering;
+		car.tiltSteeringEnabled = tiltSteering;
 		
 		// Every shared system has to point at the new car before their Start runs.
-		gameController.carController = carDone;
-		gameController.terrainController.playerController = carDone;
-		gameController.trafficGenerator.SetVehicleController(carDone);
-		gameController.cameraController.target = carDone.GetCameraTrack();
+		gameController.carController = car;
+		gameController.terrainController.playerController = car;
+		gameController.trafficGenerator.SetVehicleController(car);
+		gameController.cameraController.target = car.GetCameraTrack();
 		
-		carDone.isInTestMode = isInTestMode;		
+		car.isInTestMode = isInTestMode;		
 	}
 	
 	public void OnGameStart()

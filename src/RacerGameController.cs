@@ -68,11 +68,11 @@ public class RacerGameController : RacerGameControllerNoOpponent, GameController
 			aiCarIndex = testAICarIndex;
 		}		
 		
-		Transform carDone = (Transform) Instantiate(playerCars[VehicleSelectController.SELECTED_VEHICLE_INDEX].transform);
-		CarController car = carDone.GetComponent<CarController>();
+		Transform playerCar = (Transform) Instantiate(playerCars[VehicleSelectController.SELECTED_VEHICLE_INDEX].transform);
+		CarController car = playerCar.GetComponent<CarController>();
 		
 		// Passes this as the base type; RacerController casts it back to reach OnFinishEnter.
-		carDone.GetComponent<RacerController>().SetGameController(this);
+		playerCar.GetComponent<RacerController>().SetGameController(this);
 		
 		gameController.carController = car;
 		gameController.terrainController.playerController = car;
@@ -146,30 +146,30 @@ public class RacerGameController : RacerGameControllerNoOpponent, GameController
 		
 		
 	}
-	string wl;
+	string resultText;
 	IEnumerator FinishCoroutine()
 	{
 		// Result is shown for 1 s before the cars pause and the dialog opens.
 		countdownPanel.SetActive(true);
 		lblTitle.text = "Race finished!";
-		wl = string.Empty;
+		resultText = string.Empty;
 		if(playerFinishPosition == 1)
 		{
-			wl = "YOU WIN!";
+			resultText = "YOU WIN!";
 			gameController.cameraController.audioSource.PlayOneShot(cheeringSound);
 		}
 		else
 		{
-			wl = "YOU LOSE!";
+			resultText = "YOU LOSE!";
 			gameController.cameraController.audioSource.PlayOneShot(dissapointedSound);
 		}
-		lblCountDown.text = wl;
+		lblCountDown.text = resultText;
 		yield return new WaitForSeconds (1f);
 		
 		gameController.carController.Pause();
 		comController.carController.Pause();
 		gameController.changeState(GameController.State.RACE_FINISHED);
-		lblRaceFinishedTitle.text = wl;
+		lblRaceFinishedTitle.text = resultText;
 
 		
 		int award = 0;

@@ -27,10 +27,10 @@ public class RacerGameControllerNoOpponent : MonoBehaviour {
 			VehicleSelectController.SELECTED_VEHICLE_INDEX = testModeCarIndex;
 		}
 		
-		Transform carDone = (Transform) Instantiate(playerCars[VehicleSelectController.SELECTED_VEHICLE_INDEX].transform);
-		CarController car = carDone.GetComponent<CarController>();
+		Transform playerCar = (Transform) Instantiate(playerCars[VehicleSelectController.SELECTED_VEHICLE_INDEX].transform);
+		CarController car = playerCar.GetComponent<CarController>();
 		
-		carDone.GetComponent<RacerController>().SetGameController(this);
+		playerCar.GetComponent<RacerController>().SetGameController(this);
 		
 		gameController.carController = car;
 		gameController.terrainController.playerController = car;

@@ -76,9 +76,9 @@ public class ShooterController : MonoBehaviour {
 			}
 			
 			RaycastHit hit;
-			Vector3 hitDirection = bulletsEmmiter.transform.position;
+			Vector3 rayOrigin = bulletsEmmiter.transform.position;
 			// The second argument is a direction, world +Z, scaled to maxHitDistance.
-			if (Physics.Raycast(hitDirection, new Vector3(0f, 0f, maxHitDistance), out hit, maxHitDistance))
+			if (Physics.Raycast(rayOrigin, new Vector3(0f, 0f, maxHitDistance), out hit, maxHitDistance))
 			{
 				hitEmitter.transform.position = hit.point;
 				hitEmitter.enableEmission = true;
