@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class FeatureTests
 {
     [Fact]
     public void MainMenuOpensTheShopReachesTheLinksAndExits()
